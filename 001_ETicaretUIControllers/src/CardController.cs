@@ -5,7 +5,6 @@ using ETicaretDal.Concrete;
 using ETicaretData.Entities;
 using ETicaretData.Helpers;
 using ETicaretUI.Models;
-using ETicaretData.ViewModels;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;

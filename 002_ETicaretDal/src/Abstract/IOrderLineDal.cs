@@ -1,0 +1,9 @@
+using ETicaretBusiness.Abstract;
+using ETicaretData.Entities;
+
+namespace ETicaretDal.Abstract
+{
+    public interface IOrderLineDal : IGenericRepository<OrderLine>
+    {
+    }
+}

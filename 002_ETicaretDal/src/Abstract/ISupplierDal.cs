@@ -1,0 +1,13 @@
+using ETicaretBusiness.Abstract;
+using ETicaretData.Entities;
+
+namespace ETicaretDal.Abstract
+{
+    public interface ISupplierDal : IGenericRepository<Supplier>
+    {
+        /// <summary>
+        /// In SupplierDal, an unknown id is written to the console and throws nothing.
+        /// </summary>
+        Task AddProductStock(int productId, int quantityToAdd);
+    }
+}

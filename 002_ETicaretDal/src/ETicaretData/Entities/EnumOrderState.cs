@@ -1,0 +1,7 @@
+namespace ETicaretData.Entities
+{
+    public enum EnumOrderState
+    {
+        Waiting
+    }
+}
