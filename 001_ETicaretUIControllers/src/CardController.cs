@@ -59,10 +59,17 @@ namespace ETicaretUI.Controllers
 
                 if (index == -1)
                 {
+                    Product product = _productDal.Get(id);
+
+                    if (product == null)
+                    {
+                        return RedirectToAction("Index");
+                    }
+
                     cart.Add(new CardItem
                     {
                         ProductId = id,
-                        Product = _productDal.Get(id),
+                        Product = product,
                         Quantity = 1
                     });
                 }
@@ -98,12 +105,12 @@ namespace ETicaretUI.Controllers
                         UserId = userId,
                         Quantity = 1
                     };
-                    _cardItemDal.AddToCartAsync(cart);
+                    _cardItemDal.AddToCartAsync(cart).Wait();
                 }
                 else
                 {
                     cart.Quantity++;
-                    _cardItemDal.UpdateCartItemAsync(cart);
+                    _cardItemDal.UpdateCartItemAsync(cart).Wait();
                 }
                 return RedirectToAction("Index");
             }
@@ -260,11 +267,11 @@ namespace ETicaretUI.Controllers
                     if (cartItem.Quantity > 1)
                     {
                         cartItem.Quantity--;
-                        _cardItemDal.UpdateCartItemAsync(cartItem);
+                        _cardItemDal.UpdateCartItemAsync(cartItem).Wait();
                     }
                     else
                     {
-                        _cardItemDal.RemoveFromCartAsync(cartItem);
+                        _cardItemDal.RemoveFromCartAsync(cartItem).Wait();
                     }
                 }
                 return RedirectToAction("Index");

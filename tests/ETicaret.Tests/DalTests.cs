@@ -40,7 +40,7 @@ namespace ETicaret.Tests
         }
 
         [Fact]
-        public async Task AddProductStock_RaisesStock_UnknownIdThrowsNothing()
+        public async Task AddProductStock_RaisesStock_UnknownIdThrows()
         {
             using (var context = new ETicaretContext())
             {
@@ -48,7 +48,7 @@ namespace ETicaret.Tests
                 int before = Stock(2);
                 await dal.AddProductStock(2, 4);
                 Assert.Equal(before + 4, Stock(2));
-                await dal.AddProductStock(999, 4);
+                await Assert.ThrowsAsync<InvalidOperationException>(() => dal.AddProductStock(999, 4));
             }
         }
 

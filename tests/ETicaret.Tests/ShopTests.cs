@@ -78,9 +78,9 @@ namespace ETicaret.Tests
         }
 
         [Fact]
-        public async Task Guest_BuyTwice_RaisesQuantity()
+        public async Task Guest_BuyTwice_RaisesQuantity_UnknownIdAddsNothing()
         {
-            var client = await Buy(_factory.CreateClient(), 1, 2);
+            var client = await Buy(_factory.CreateClient(), 999, 1, 2);
             Assert.Equal(new[] { "Kalem:2", "Defter:1" }, Rows(await Get(client, "/Card/Buy/1")));
         }
 

@@ -6,7 +6,7 @@ namespace ETicaretDal.Abstract
     public interface ISupplierDal : IGenericRepository<Supplier>
     {
         /// <summary>
-        /// In SupplierDal, an unknown id is written to the console and throws nothing.
+        /// In SupplierDal, an unknown id throws InvalidOperationException.
         /// </summary>
         Task AddProductStock(int productId, int quantityToAdd);
     }

@@ -30,9 +30,7 @@ namespace ETicaretDal.Concrete
             }
             else
             {
-                // A missing product is only written to the console, and the caller gets no
-                // exception.
-                Console.WriteLine("Ürün bulunamadı!");
+                throw new InvalidOperationException("Ürün bulunamadı!");
             }
         }
 
