@@ -95,22 +95,22 @@ namespace ETicaretUI.Controllers
                 }
 
 
-                var cart = _cardItemDal.GetCartItemAsync(userId, id).Result;
+                var cartItem = _cardItemDal.GetCartItemAsync(userId, id).Result;
 
-                if(cart == null)
+                if(cartItem == null)
                 {
-                    cart = new CardItem
+                    cartItem = new CardItem
                     {
                         ProductId = id,
                         UserId = userId,
                         Quantity = 1
                     };
-                    _cardItemDal.AddToCartAsync(cart).Wait();
+                    _cardItemDal.AddToCartAsync(cartItem).Wait();
                 }
                 else
                 {
-                    cart.Quantity++;
-                    _cardItemDal.UpdateCartItemAsync(cart).Wait();
+                    cartItem.Quantity++;
+                    _cardItemDal.UpdateCartItemAsync(cartItem).Wait();
                 }
                 return RedirectToAction("Index");
             }
